@@ -105,9 +105,14 @@ namespace UnityEngine
         {
             if (this is MonoBehaviour)
             {
-                MethodInfo method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
-                method?.Invoke(this, null);
+                Method(message)?.Invoke(this, null);
             }
+        }
+
+        //The script's own method of that name without parameters, public or private
+        internal MethodInfo Method(string name)
+        {
+            return GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
         }
     }
 
@@ -122,8 +127,7 @@ namespace UnityEngine
 
         public void StartCoroutine(string methodName)
         {
-            MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
-            StartCoroutine((IEnumerator)method.Invoke(this, null));
+            StartCoroutine((IEnumerator)Method(methodName).Invoke(this, null));
         }
 
         //Runs the routine up to its first yield, then Engine.Step resumes it
