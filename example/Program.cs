@@ -16,13 +16,14 @@ public static class Program
         Smartphone phone = GameObject.Find("Smartphone").GetComponent<Smartphone>();
         foreach (char key in line)
         {
+            int emoji = ctrl.chars.IndexOf(key);
             if (key == '<')
             {
                 phone.Delete();
             }
-            else if (ctrl.chars.IndexOf(key) >= 0)
+            else if (emoji >= 0)
             {
-                phone.InputEmoji(ctrl.sprites[ctrl.chars.IndexOf(key)]);
+                phone.InputEmoji(ctrl.sprites[emoji]);
             }
         }
         phone.Send();
