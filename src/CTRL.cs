@@ -196,8 +196,7 @@ public class CTRL : MonoBehaviour
                             {
                                 her.ChangeSprites("gameOver", null);
                             }
-
-                            if(score < 0)
+                            else if(score < 0)
                             {
                                 if(command == "joke")
                                 {
@@ -552,9 +551,8 @@ public class CTRL : MonoBehaviour
                                         command = "confused";
                                         him.ChangeSprites(command);
                                         actionCounter = action;
-                                        confusens++;
 
-                                        switch(confusens)
+                                        switch(confusens++)
                                         {
                                             case 0: StartCoroutine(FriendSendsMessage("What do u mean?", 1.5f));break;
                                             case 1: StartCoroutine(FriendSendsMessage("Just scroll up the \nchat if you forgot\n our code!", 1.5f));break;
@@ -689,7 +687,8 @@ public class CTRL : MonoBehaviour
     private void AddScore(float score)
     {
         herLove += score;
-        if(herLove > tresholdWin)
+        //The ending comes once, and a kiss she takes well ends with the kiss ending
+        if(herLove > tresholdWin && gameState == GameState.Game && command != "kiss")
         {
             Debug.Log("Win!");
             her.ChangeSprites("win", null);
@@ -724,7 +723,7 @@ public class CTRL : MonoBehaviour
                 notGood = true;
             }
         }
-        else
+        else if(gameState == GameState.Game)
         {
             Debug.Log("Game Over!");
             her.ChangeSprites("gameOver", null);

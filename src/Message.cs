@@ -29,6 +29,7 @@ public class Message
     public Message(Message copyFrom)
     {
         name = copyFrom.name;
+        kind = copyFrom.kind;
         emojis = copyFrom.emojis;
         optimalPhase = copyFrom.optimalPhase;
         scoreAnnoyed = copyFrom.scoreAnnoyed;

@@ -166,6 +166,7 @@ public class SpriteManager : MonoBehaviour
             }
             
             mouthCounter = 0;
+            StopCoroutine("ChangeMouth");
             StartCoroutine("ChangeMouth");
         }
     }

@@ -121,6 +121,7 @@ public class SpriteManagerHim : MonoBehaviour
 		{
 			this.mouth.GetComponent<SpriteRenderer>().sprite = this.mouths[0];
 			this.mouthCounter = 0;
+			base.StopCoroutine("ChangeMouth");
 			base.StartCoroutine("ChangeMouth");
 		}
 	}

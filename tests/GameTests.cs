@@ -141,6 +141,8 @@ public class GameTests
             RunUntil(() => FriendSaid(excuse));
             RunUntil(() => His != "sprInterupt");
         }
+        //Going back to talking after each interruption does not pile up her changing mouths
+        Assert.Equal(1, Engine.Waiting(ctrl.her, "ChangeMouth"));
         Type("w");
         RunUntil(() => His == "sprConfused");
         RunUntil(() => FriendSaid("wtf dude!!!"));
@@ -210,9 +212,9 @@ public class GameTests
         Listening(10);
         Type("ww");
         RunUntil(() => His == "sprConfused");
-        RunUntil(() => FriendSaid("Just scroll up the \nchat if you forgot\n our code!"));
+        RunUntil(() => FriendSaid("What do u mean?"));
         Type("ww");
-        RunUntil(() => FriendSaid("PLZ MAN!"));
+        RunUntil(() => FriendSaid("Just scroll up the \nchat if you forgot\n our code!"));
     }
 
     [Fact]

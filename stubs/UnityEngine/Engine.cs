@@ -11,6 +11,8 @@ namespace UnityEngine
         {
             public IEnumerator routine;
             public float resumeAt;
+            public MonoBehaviour owner;
+            public string methodName;
         }
 
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -43,9 +45,8 @@ namespace UnityEngine
             running.ForEach(behaviour => behaviour.Send("Update"));
             foreach (Coroutine coroutine in coroutines.ToArray())
             {
-                if (coroutine.resumeAt <= Time.time)
+                if (coroutine.resumeAt <= Time.time && coroutines.Remove(coroutine))
                 {
-                    coroutines.Remove(coroutine);
                     Resume(coroutine);
                 }
             }
@@ -62,6 +63,17 @@ namespace UnityEngine
             }
             GameObject.all.Clear();
             coroutines.Clear();
+        }
+
+        public static void Stop(MonoBehaviour owner, string methodName)
+        {
+            coroutines.RemoveAll(coroutine => coroutine.owner == owner && coroutine.methodName == methodName);
+        }
+
+        //How many of the behaviour's routines of that name wait to go on
+        public static int Waiting(MonoBehaviour owner, string methodName)
+        {
+            return coroutines.FindAll(coroutine => coroutine.owner == owner && coroutine.methodName == methodName).Count;
         }
 
         //Runs the routine to its next yield and keeps it until then: WaitForSeconds waits game time, anything else a frame

@@ -127,7 +127,13 @@ namespace UnityEngine
 
         public void StartCoroutine(string methodName)
         {
-            StartCoroutine((IEnumerator)Method(methodName).Invoke(this, null));
+            Engine.Resume(new Engine.Coroutine { routine = (IEnumerator)Method(methodName).Invoke(this, null), owner = this, methodName = methodName });
+        }
+
+        //Stops the routines that this behaviour started by that name
+        public void StopCoroutine(string methodName)
+        {
+            Engine.Stop(this, methodName);
         }
 
         //Runs the routine up to its first yield, then Engine.Step resumes it
