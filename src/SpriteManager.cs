@@ -174,7 +174,7 @@ public class SpriteManager : MonoBehaviour
     private IEnumerator ChangeMouth()
     {
         yield return new WaitForSeconds(talkingTime);
-        mouthCounter = (int)Random.Range(0, mouths.Length);
+        mouthCounter = Random.Range(0, mouths.Length);
 
         
         mouth.GetComponent<SpriteRenderer>().sprite = mouths[mouthCounter];

@@ -135,7 +135,6 @@ public class SpriteManagerHim : MonoBehaviour
 		{
 			base.StartCoroutine("ChangeMouth");
 		}
-		yield break;
 	}
 
 	private bool talking = true;
