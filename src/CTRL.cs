@@ -176,7 +176,7 @@ public class CTRL : MonoBehaviour
                         {
                             Debug.Log("isn't confused");
                             float score;
-                            bool bi = true;
+                            bool heStopsTalking = true;
                             //Read the score from inspector
                             
                             //Add risky behavior to multiple messages
@@ -221,7 +221,7 @@ public class CTRL : MonoBehaviour
                                 {
                                     if(command == "kiss")
                                     {
-                                        bi = false;
+                                        heStopsTalking = false;
                                         her.ChangeSprites("win", null);
                                         her.SetTalking(false);
                                         Sound.play.win.Play();
@@ -242,7 +242,7 @@ public class CTRL : MonoBehaviour
 
                             reactionCounter = reaction;
 
-                            if(bi)
+                            if(heStopsTalking)
                             {
                                 him.SetTalking(false);
                             }
@@ -794,23 +794,23 @@ public class CTRL : MonoBehaviour
     private float EvaluateAction(string actionFromHim, bool risky)
     {
         float score = 0;
-        int check = 0;
+        int index = 0;
 
         for(int x = 0; x < messages.Length; x++)
         {
             if(messages[x].name == actionFromHim)
             {
-                check = x;
+                index = x;
             }
         }
 
         switch(herPhase)
         {
-            case "annoyed": score = messages[check].scoreAnnoyed; break;
-            case "uninterested": score = messages[check].scoreUninterested; break;
-            case "interested": score = messages[check].scoreInterested; break;
-            case "attached": score = messages[check].scoreAttached; break;
-            case "inLove": score = messages[check].scoreInLove; break;
+            case "annoyed": score = messages[index].scoreAnnoyed; break;
+            case "uninterested": score = messages[index].scoreUninterested; break;
+            case "interested": score = messages[index].scoreInterested; break;
+            case "attached": score = messages[index].scoreAttached; break;
+            case "inLove": score = messages[index].scoreInLove; break;
 
         }
 
