@@ -87,8 +87,8 @@ public class Smartphone : MonoBehaviour
             {
                 if(x < input.Length)
                 {
-                    char route = input[x];
-                    if(ctrl.spritesDictionary.ContainsKey(route))
+                    char emoji = input[x];
+                    if(ctrl.spritesDictionary.ContainsKey(emoji))
                     {
                         inputArray[x].sprite = ctrl.spritesDictionary[input[x]];
                     }
@@ -102,9 +102,9 @@ public class Smartphone : MonoBehaviour
         }
         else
         {
-            foreach(Image send in inputArray)
+            foreach(Image slot in inputArray)
             {
-                send.enabled = false;
+                slot.enabled = false;
             }
         }
     }
