@@ -29,22 +29,22 @@ public class EVENTS : MonoBehaviour
     private void OnEnable() 
     {
         OnAddLove += Nothing;
-        OnReact += Nothing2;
-        OnHisMessage += Nothing3;    
+        OnReact += Nothing;
+        OnHisMessage += LogHisMessage;    
     }
 
     private void OnDisable() 
     {
         OnAddLove -= Nothing;
-        OnReact -= Nothing2;
-        OnHisMessage -= Nothing3;    
+        OnReact -= Nothing;
+        OnHisMessage -= LogHisMessage;    
     }
 
     public void Nothing(float score)
     {}
-    public void Nothing2(string name)
+    public void Nothing(string name)
     {}
-    public void Nothing3(string name)
+    public void LogHisMessage(string name)
     {
         Debug.Log(name);
     }
