@@ -50,11 +50,11 @@ public static class Program
         string her = null, him = null, love = null;
         while (!lines.IsCompleted)
         {
+            Engine.Step(Frame);
             while (lines.TryTake(out string line))
             {
                 Type(ctrl, line);
             }
-            Engine.Step(Frame);
 
             for (; shown < chat.messages.Count; shown++)
             {
