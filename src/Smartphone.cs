@@ -90,7 +90,7 @@ public class Smartphone : MonoBehaviour
                     char emoji = input[x];
                     if(ctrl.spritesDictionary.ContainsKey(emoji))
                     {
-                        inputArray[x].sprite = ctrl.spritesDictionary[input[x]];
+                        inputArray[x].sprite = ctrl.spritesDictionary[emoji];
                     }
                     inputArray[x].enabled = true;
                 }
